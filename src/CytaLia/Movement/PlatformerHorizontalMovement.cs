@@ -116,13 +116,13 @@ namespace CytaLia.Movement
             if( controls.GetHorizVector().magnitude != 0 ) return;
 
 
-            Vector2 movement = transform.TransformDirection( core.rb2.velocity );
+            Vector2 movement = transform.InverseTransformDirection( core.rb2.velocity );
 
             Vector2 graviUp = new Vector2( movement.x, 0 );
             // Capped so it stops horizontal motion but never reverses it.
             Vector2 graviFrict = -graviUp.normalized * Mathf.Min( MoveFriction, graviUp.magnitude / Time.deltaTime );
 
-            Vector2 dirAccelEq = transform.InverseTransformDirection( graviFrict );
+            Vector2 dirAccelEq = transform.TransformDirection( graviFrict );
 
             forceFriction = core.rb2.mass * dirAccelEq;
             core.rb2.AddForce( forceFriction );
