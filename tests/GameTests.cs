@@ -209,7 +209,8 @@ public class GameTests : SceneTest
 	{
 		BuildSounds();
 		GameObject crate = Make("Crate", new Vector2(2, 0)), ball = Make("Ball", new Vector2(0, -1.5f)), far = Make("Far", new Vector2(5, 0));
-		foreach(GameObject body in new[] { crate, ball, far })
+		GameObject touching = Make("Touching", new Vector2(0.3f, 0));
+		foreach(GameObject body in new[] { crate, ball, far, touching })
 		{
 			Add<Rigidbody2D>(body, b => b.mass = 2);
 			Add<CircleCollider2D>(body);
@@ -220,6 +221,8 @@ public class GameTests : SceneTest
 		Near(new Vector2(12.5f, 0), crate.GetComponent<Rigidbody2D>().velocity);
 		Near(new Vector2(0, -15), ball.GetComponent<Rigidbody2D>().velocity);
 		Assert.Equal(Vector2.zero, far.GetComponent<Rigidbody2D>().velocity);
+		// Spawned inside a body's bounds: full push, along the line to its centre.
+		Near(new Vector2(20, 0), touching.GetComponent<Rigidbody2D>().velocity);
 		Assert.Equal(1, Plays("Explode"));
 	}
 
