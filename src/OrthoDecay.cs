@@ -13,11 +13,11 @@ public class OrthoDecay : MonoBehaviour
 		Vector2 dir = (Vector2)(asteroid.position - transform.position).normalized;
 		// Splits velocity into the part toward the asteroid and the sideways part; only the
 		// sideways part is damped.
-		Vector2 tangVel = dir*(Vector2.Dot(vel, dir));
-		Vector2 ortoVel = vel - tangVel;
+		Vector2 radialVel = dir*(Vector2.Dot(vel, dir));
+		Vector2 orthoVel = vel - radialVel;
 
 		// Default factor 0.05 removes about 5 percent of sideways speed per second.
-		Vector2 accel = -ortoVel * DecayFactor;
+		Vector2 accel = -orthoVel * DecayFactor;
 		Vector2 force = rb2.mass * accel; 
 
 		rb2.AddForce(force);

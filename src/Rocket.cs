@@ -41,10 +41,10 @@ public class Rocket : MonoBehaviour
 
 	private void Thrust()
 	{
-		Vector2 force = (Vector2)(transform.up * ThrustPower);
+		Vector2 accel = (Vector2)(transform.up * ThrustPower);
 		// Multiplied by mass so ThrustPower acts as an acceleration.
-		Vector2 accel = rb.mass * force;
-		rb.AddForce(accel);
+		Vector2 force = rb.mass * accel;
+		rb.AddForce(force);
 
 		DropTrail();
 	}

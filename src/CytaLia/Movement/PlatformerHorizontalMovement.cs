@@ -118,11 +118,11 @@ namespace CytaLia.Movement
 
             Vector2 movement = transform.InverseTransformDirection( core.rb2.velocity );
 
-            Vector2 graviUp = new Vector2( movement.x, 0 );
+            Vector2 horizMovement = new Vector2( movement.x, 0 );
             // Capped so it stops horizontal motion but never reverses it.
-            Vector2 graviFrict = -graviUp.normalized * Mathf.Min( MoveFriction, graviUp.magnitude / Time.deltaTime );
+            Vector2 localFriction = -horizMovement.normalized * Mathf.Min( MoveFriction, horizMovement.magnitude / Time.deltaTime );
 
-            Vector2 dirAccelEq = transform.TransformDirection( graviFrict );
+            Vector2 dirAccelEq = transform.TransformDirection( localFriction );
 
             forceFriction = core.rb2.mass * dirAccelEq;
             core.rb2.AddForce( forceFriction );

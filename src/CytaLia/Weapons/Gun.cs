@@ -32,14 +32,14 @@ namespace CytaLia.Weapons
 			Transform proj = (Transform)Instantiate(ProjectilePrefab);
 			Rigidbody2D projRb = proj.GetComponent<Rigidbody2D>();
 			// Without a root Rigidbody2D the projectile inherits no velocity.
-			Vector2 inherenatVel = (rb == null) ? Vector2.zero : rb.velocity * VelocityInheritenceFactor;
+			Vector2 inheritedVel = (rb == null) ? Vector2.zero : rb.velocity * VelocityInheritenceFactor;
 
 			proj.position = FirePoint.position;
 			proj.eulerAngles = FirePoint.eulerAngles;
 
 			// Example: muzzle 20 along up plus 0.3 of a shooter velocity of (10,0) gives (3,20)
 			// when up is (0,1).
-			Vector2 totalVel = MuzzleVelocity*(Vector2)FirePoint.up.normalized + inherenatVel;
+			Vector2 totalVel = MuzzleVelocity*(Vector2)FirePoint.up.normalized + inheritedVel;
 			// Impulse scaled by mass sets the projectile velocity directly, independent of its
 			// mass.
 			Vector2 force = projRb.mass * totalVel;
