@@ -27,10 +27,10 @@ public class Explosion : MonoBehaviour
 			// Distance is taken to the collider's bounds, so large bodies feel stronger pushes
 			// than their centres suggest.
 			Vector3 closestPoint = col.bounds.ClosestPoint(transform.position);
-			Vector2 dir = (Vector2)(closestPoint - transform.position).normalized;
+			Vector2 dir = (closestPoint - transform.position).normalized;
 			// Inside the bounds the closest point is the explosion itself, so push toward the centre.
 			if(dir == Vector2.zero)
-				dir = (Vector2)(col.bounds.center - transform.position).normalized;
+				dir = (col.bounds.center - transform.position).normalized;
 			float dist = (closestPoint - transform.position).magnitude;
 			// Linear falloff: at distance 0 the push is 20, at the radius edge 5, with defaults.
 			float mag = MinKnockBack + (1 - dist/Radius)*(MaxKnockBack - MinKnockBack);

@@ -28,7 +28,7 @@ public class FallTowardAsteroid : MonoBehaviour
 	{
 		float amount = GetGravityAmount();
 
-		Vector2 dir = (Vector2)(asteroid.position - transform.position).normalized;
+		Vector2 dir = (asteroid.position - transform.position).normalized;
 		Vector2 accel = dir * amount;
 		Vector2 force = rb2.mass * accel;
 
@@ -45,7 +45,7 @@ public class FallTowardAsteroid : MonoBehaviour
 
 	private void FaceFeetDown()
 	{
-		FaceLine((Vector2)(asteroid.position - transform.position));
+		FaceLine(asteroid.position - transform.position);
 	}
 
 	private void FaceLine(Vector2 delta)

@@ -63,7 +63,7 @@ public class JetPack : ButtonPressControllable
 		if(Time.fixedTime - lastTrailTime >= TrailInterval)
 		{
 			lastTrailTime = Time.fixedTime;
-			Transform trail = (Transform)Instantiate(TrailPrefab);
+			Transform trail = Instantiate(TrailPrefab);
 			// Negative offset puts the trail below the pack, opposite its thrust.
 			trail.position = transform.position + TrailVertOffset*transform.up;
 			trail.eulerAngles = transform.eulerAngles;

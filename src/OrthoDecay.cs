@@ -10,7 +10,7 @@ public class OrthoDecay : MonoBehaviour
 	private void FixedUpdate()
 	{
 		Vector2 vel = rb2.velocity;
-		Vector2 dir = (Vector2)(asteroid.position - transform.position).normalized;
+		Vector2 dir = (asteroid.position - transform.position).normalized;
 		// Splits velocity into the part toward the asteroid and the sideways part; only the
 		// sideways part is damped.
 		Vector2 radialVel = dir*(Vector2.Dot(vel, dir));

@@ -36,12 +36,12 @@ public class Rocket : MonoBehaviour
 		}
 
 		// Points the rocket along its motion; at zero velocity the normalized vector is zero.
-		transform.up = (Vector3)rb.velocity.normalized;
+		transform.up = rb.velocity.normalized;
 	}
 
 	private void Thrust()
 	{
-		Vector2 accel = (Vector2)(transform.up * ThrustPower);
+		Vector2 accel = transform.up * ThrustPower;
 		// Multiplied by mass so ThrustPower acts as an acceleration.
 		Vector2 force = rb.mass * accel;
 		rb.AddForce(force);
@@ -54,7 +54,7 @@ public class Rocket : MonoBehaviour
 		if(Time.fixedTime - lastTrailTime >= TrailInterval)
 		{
 			lastTrailTime = Time.fixedTime;
-			Transform trail = (Transform)Instantiate(TrailPrefab);
+			Transform trail = Instantiate(TrailPrefab);
 			trail.position = transform.position;
 			trail.eulerAngles = transform.eulerAngles;
 		}
@@ -77,7 +77,7 @@ public class Rocket : MonoBehaviour
 
 	private void Explode()
 	{
-		Transform expl = (Transform)Instantiate(ExplosionPrefab);
+		Transform expl = Instantiate(ExplosionPrefab);
 		expl.position = transform.position;
 		expl.eulerAngles = transform.eulerAngles;
 		// The explosion is spawned before the rocket is destroyed so it takes the rocket's

@@ -184,7 +184,7 @@ public class GameTests : SceneTest
 	{
 		BuildSounds();
 		Add<BoxCollider2D>(Make("Wall", new Vector2(10, 0)), b => b.size = new Vector2(1, 10));
-		Transform rocket = (Transform)Object.Instantiate(RocketPrefab());
+		Transform rocket = Object.Instantiate(RocketPrefab());
 		Rigidbody2D rb = rocket.GetComponent<Rigidbody2D>();
 		rb.velocity = new Vector2(5, 0);
 		Run(5);

@@ -22,7 +22,7 @@ namespace CytaLia.Control
             if( aim == null ) return;
 
             // Needs a camera tagged MainCamera. The z of the converted point is dropped.
-            Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint( Input.mousePosition );
+            Vector2 mousePos = Camera.main.ScreenToWorldPoint( Input.mousePosition );
             aim.AimPoint = mousePos;
         }
 

@@ -21,7 +21,7 @@ namespace CytaLia.Control
             ToControl.Controls.Held = false;
 
             // Unity's mouse button index: 0 is left, 1 is right.
-            int buttonNumber = RightClick ? (int) 1 : (int) 0;
+            int buttonNumber = RightClick ? 1 : 0;
 
             // Fires on the press frame only. The trigger stays latched until the controllable
             // clears it.

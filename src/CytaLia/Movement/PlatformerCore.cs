@@ -69,12 +69,12 @@ namespace CytaLia.Movement
         public bool IsTouchingGround()
         {
 
-            Vector2 center = (Vector2) c2.bounds.center;
+            Vector2 center = c2.bounds.center;
             // Probe points are offset in local space, then converted back to world, so they follow
             // the object's rotation.
-            Vector2 centerLocal = (Vector2) transform.InverseTransformPoint( center );
-            Vector2 left = (Vector2) transform.TransformPoint( new Vector2( centerLocal.x - colliderWidth, centerLocal.y ) );
-            Vector2 right = (Vector2) transform.TransformPoint( new Vector2( centerLocal.x + colliderWidth, centerLocal.y ) );
+            Vector2 centerLocal = transform.InverseTransformPoint( center );
+            Vector2 left = transform.TransformPoint( new Vector2( centerLocal.x - colliderWidth, centerLocal.y ) );
+            Vector2 right = transform.TransformPoint( new Vector2( centerLocal.x + colliderWidth, centerLocal.y ) );
 
             // Rays follow the object's local down, so ground checks work for a rotated character.
             RaycastHit2D groundLeft = Physics2D.Raycast( left, -transform.up, GroundCheckProbeLength, WalkOnLayers );
@@ -102,10 +102,10 @@ namespace CytaLia.Movement
         /// </summary>
         public Vector2 GetAvgNormalToGround()
         {
-            Vector2 center = (Vector2) c2.bounds.center;
-            Vector2 centerLocal = (Vector2) transform.InverseTransformPoint( center );
-            Vector2 left = (Vector2) transform.TransformPoint( new Vector2( centerLocal.x - colliderWidth, centerLocal.y ) );
-            Vector2 right = (Vector2) transform.TransformPoint( new Vector2( centerLocal.x + colliderWidth, centerLocal.y ) );
+            Vector2 center = c2.bounds.center;
+            Vector2 centerLocal = transform.InverseTransformPoint( center );
+            Vector2 left = transform.TransformPoint( new Vector2( centerLocal.x - colliderWidth, centerLocal.y ) );
+            Vector2 right = transform.TransformPoint( new Vector2( centerLocal.x + colliderWidth, centerLocal.y ) );
 
             RaycastHit2D groundLeft = Physics2D.Raycast( left, -transform.up, 1.5f*GroundCheckProbeLength, WalkOnLayers );
             RaycastHit2D groundCenter = Physics2D.Raycast( center, -transform.up, 1.5f * GroundCheckProbeLength, WalkOnLayers );

@@ -29,7 +29,7 @@ namespace CytaLia.Weapons
 
 			RenderSounds.PlaySound("Shoot");
 
-			Transform proj = (Transform)Instantiate(ProjectilePrefab);
+			Transform proj = Instantiate(ProjectilePrefab);
 			Rigidbody2D projRb = proj.GetComponent<Rigidbody2D>();
 			// Without a root Rigidbody2D the projectile inherits no velocity.
 			Vector2 inheritedVel = (rb == null) ? Vector2.zero : rb.velocity * VelocityInheritenceFactor;
