@@ -52,7 +52,7 @@ public class FallTowardAsteroid : MonoBehaviour
 	{
 		// Atan2 with x and y swapped yields the angle from the up axis in degrees, negated for
 		// Unity's counter-clockwise z rotation.
-		float RotationAmountRaw = Mathf.Atan2(delta.x, delta.y) * -180 / Mathf.PI;
+		float RotationAmountRaw = Mathf.Atan2(delta.x, delta.y) * -Mathf.Rad2Deg;
 		float RotationAmount = Mathf.RoundToInt(RotationAmountRaw);
 		// Subtracting 180 turns the feet, not the head, toward the asteroid.
 		transform.eulerAngles = new Vector3(0, 0, RotationAmount - 180);
