@@ -10,7 +10,7 @@ using CytaLia.Movement;
 using Xunit;
 using static Program;
 
-// Jobs 13-26: the game's own scripts.
+// The game's own scripts.
 public class GameTests : SceneTest
 {
 	[Fact]

@@ -9,7 +9,7 @@ using CytaLia.Weapons;
 using Xunit;
 using static Program;
 
-// Jobs 1-12: the CytaLia component library.
+// The CytaLia component library.
 public class LibraryTests : SceneTest
 {
 	static GameObject Body(string name, Vector2 position, Vector2 velocity = default)
